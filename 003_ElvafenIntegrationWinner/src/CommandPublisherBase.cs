@@ -82,7 +82,7 @@ namespace Elvafen.Integration.Winner
             this._logger.LogInformation($"parseargs - args:{string.Join(",", args)}, args.length: {args.Length}, scheme: {Scheme}.");
             if (args.Length >= 2)
             {
-                return (args[..^2], args[^1]);
+                return (args[..^1], args[^1]);
             }
             
             // This would be a uri if the app is called from a Standalone Command that uses StartupUri

@@ -31,6 +31,6 @@ namespace Elvafen.Integration.Winner
         /// exception.
         /// </summary>
         string TryGetIdentifierFromFileName(string filename);
-        (int leadId, int quoteTypeId, int? quoteId, string subProduct) TryGetElvafenInfoFromFileIdentifier(string identifier);
+        (int quoteTypeId, int leadId, int? quoteId, string originalFilename) TryGetElvafenInfoFromFileIdentifier(string identifier);
     }
 }

@@ -35,7 +35,11 @@ namespace Elvafen.Integration.Winner
                 }
 
                 // CurrentUserOnly restricts the connection to a server that runs as the same user.
+#if NETCOREAPP
                 using (var pipe = new NamedPipeClientStream(".", _pipeName, PipeDirection.Out, PipeOptions.CurrentUserOnly))
+#else
+                using (var pipe = new NamedPipeClientStream(".", _pipeName, PipeDirection.Out, PipeOptions.None))
+#endif
                 {
                     _logger.LogInformation(pipe.IsConnected.ToString());                    
                     // Blocks for up to 60 seconds waiting for the server; on timeout the exception

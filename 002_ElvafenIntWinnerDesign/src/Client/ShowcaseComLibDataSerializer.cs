@@ -34,4 +34,27 @@ namespace Elvafen.Int.WinnerDesign.Client
             return sw.ToString();
         }
     }
+
+    /// <summary>
+    /// The cloud account the service signs in with; the password arrives Base64 encoded.
+    /// </summary>
+    public sealed class ShowcaseComLibInitDataAccountNode
+    {
+        public string CloudAccount { get; set; } = null!;
+        public string CloudPassword { get; set; } = null!;
+        public string LoginName { get; set; } = null!;
+        public string ComputerName { get; set; } = null!;
+        public string LanguageId { get; set; } = null!;
+        public string AlternativeType { get; set; } = null!;
+    }
+
+    /// <summary>
+    /// Service switches, written as the TRUE/FALSE strings the service reads.
+    /// </summary>
+    public sealed class ShowcaseComLibInitDataSettingsNode
+    {
+        public string EnableBrowser { get; set; } = null!;
+        public string ExportFolder { get; set; } = null!;
+        public string ValidateSessionAuto { get; set; } = null!;
+    }
 }

@@ -10,5 +10,6 @@ namespace Elvafen.Integration.Winner.DataAccess
         Synced = 2,
         Queued = 3,
         NoPickupFileFound = 4,
+        Error = 5,
     }
 }
