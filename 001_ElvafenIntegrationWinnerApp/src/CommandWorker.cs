@@ -80,7 +80,7 @@ namespace Elvafen.Integration.Winner.App
                     // "open" and "create" behave alike here.
                     if (command == "view" || command == "open" || command == "create")
                     {
-                        await _winnerService.CreateOrOpenDrawingAsync(designId, command == "view", skipWizard: false);
+                        await _winnerService.CreateOrOpenDrawingAsync(designId, command == "view", overwrite: false);
                         continue;
                     }
 

@@ -22,7 +22,9 @@ namespace Elvafen.Integration.Winner.App
             _logger.LogInformation("application setup.");
             // These settings must be applied before the first form is created, so they come before
             // the form is fetched.
+#if NETCOREAPP
             Application.SetHighDpiMode(HighDpiMode.SystemAware);
+#endif
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             // Exceptions on the UI thread are routed to ThreadException instead of ending the

@@ -24,6 +24,8 @@ namespace Elvafen.Integration.Winner.App
             this.AdvancedContextMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.FileRecoveryContextMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.SettingsContextMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.SessionRecoveryContextMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.ShowcaseContextMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             this.AboutContextMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.ExitContextMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -82,6 +84,8 @@ namespace Elvafen.Integration.Winner.App
             // 
             this.AdvancedContextMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.FileRecoveryContextMenuItem,
+            this.SessionRecoveryContextMenuItem,
+            this.ShowcaseContextMenuItem,
             this.SettingsContextMenuItem});
             this.AdvancedContextMenuItem.Name = "AdvancedContextMenuItem";
             this.AdvancedContextMenuItem.Size = new System.Drawing.Size(127, 22);
@@ -93,6 +97,20 @@ namespace Elvafen.Integration.Winner.App
             this.FileRecoveryContextMenuItem.Size = new System.Drawing.Size(164, 22);
             this.FileRecoveryContextMenuItem.Text = "Backup Recovery";
             this.FileRecoveryContextMenuItem.Click += new System.EventHandler(this.FileRecoveryContextMenuItem_Click);
+            // 
+            // SessionRecoveryContextMenuItem
+            // 
+            this.SessionRecoveryContextMenuItem.Name = "SessionRecoveryContextMenuItem";
+            this.SessionRecoveryContextMenuItem.Size = new System.Drawing.Size(164, 22);
+            this.SessionRecoveryContextMenuItem.Text = "Session Recovery";
+            this.SessionRecoveryContextMenuItem.Click += new System.EventHandler(this.sessionRecoveryToolStripMenuItem_Click);
+            // 
+            // ShowcaseContextMenuItem
+            // 
+            this.ShowcaseContextMenuItem.Name = "ShowcaseContextMenuItem";
+            this.ShowcaseContextMenuItem.Size = new System.Drawing.Size(164, 22);
+            this.ShowcaseContextMenuItem.Text = "Showcase";
+            this.ShowcaseContextMenuItem.Click += new System.EventHandler(this.ShowcaseContextMenuItem_Click);
             // 
             // SettingsContextMenuItem
             // 
@@ -289,6 +307,8 @@ namespace Elvafen.Integration.Winner.App
         private System.Windows.Forms.ToolStripMenuItem AdvancedContextMenuItem;
         private System.Windows.Forms.ToolStripMenuItem FileRecoveryContextMenuItem;
         private System.Windows.Forms.ToolStripMenuItem SettingsContextMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem SessionRecoveryContextMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem ShowcaseContextMenuItem;
         private System.Windows.Forms.Label MessageHeadingLabel;
         private System.Windows.Forms.Label MessageBodyLabel;
         private System.Windows.Forms.Panel MessagePanel;

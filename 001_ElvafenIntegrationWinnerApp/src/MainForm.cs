@@ -34,6 +34,7 @@ namespace Elvafen.Integration.Winner.App
         private readonly SyncingForm SyncingForm;
         private readonly SettingsForm SettingsForm;
         private readonly SessionRecoveryForm SessionRecoveryForm;
+        private readonly ShowcaseConfigurationForm ShowcaseForm;
 
         /// <summary>
         /// Set only by CloseApplication so FormClosing lets the close through.
@@ -63,6 +64,7 @@ namespace Elvafen.Integration.Winner.App
             SyncingForm = _formProvider.Get<SyncingForm>();
             SettingsForm = _formProvider.Get<SettingsForm>();
             SessionRecoveryForm = _formProvider.Get<SessionRecoveryForm>();
+            ShowcaseForm = _formProvider.Get<ShowcaseConfigurationForm>();
 
             // Ensure main ui components are disposed when main form is.
             components.Add(AboutForm);
@@ -70,6 +72,7 @@ namespace Elvafen.Integration.Winner.App
             components.Add(SyncingForm);
             components.Add(SettingsForm);
             components.Add(SessionRecoveryForm);
+            components.Add(ShowcaseForm);
 
             // Hook up winner events.
             _configService.ConfigurationChanged += Configuration_Changed;
@@ -171,6 +174,11 @@ namespace Elvafen.Integration.Winner.App
         private void sessionRecoveryToolStripMenuItem_Click(object sender, EventArgs e)
         {
             ToggleVisibility(SessionRecoveryForm);
+        }
+
+        private void ShowcaseContextMenuItem_Click(object sender, EventArgs e)
+        {
+            ToggleVisibility(ShowcaseForm);
         }
 
         private void SettingsContextMenuItem_Click(object sender, EventArgs e)

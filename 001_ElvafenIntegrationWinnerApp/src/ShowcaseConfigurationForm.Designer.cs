@@ -109,6 +109,7 @@ namespace Elvafen.Integration.Winner.App
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "ShowcaseConfigurationForm";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ShowcaseConfigurationForm_FormClosing);
             this.ResumeLayout(false);
             this.PerformLayout();
 

@@ -67,5 +67,15 @@ namespace Elvafen.Integration.Winner.App
                 this.authenticatingLabel.Visible = false;
             }
         }
+
+        private void ShowcaseConfigurationForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // Closing only hides the form, so the tray menu can show the same instance again.
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                Hide();
+            }
+        }
     }
 }

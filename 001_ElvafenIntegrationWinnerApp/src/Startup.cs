@@ -47,12 +47,12 @@ namespace Elvafen.Integration.Winner.App
 
                     // Writable options save changes back into the per-user appsettings.json rather
                     // than the one in the install folder.
-                    services.ConfigureWritable<ElvafenOptions>(configuration: c.GetSection("Elvafen"), appSettingsRelativePath: pathToAppSettings);
-                    services.ConfigureWritable<ShowcaseOptions>(configuration: c.GetSection("CloudCredentials"), appSettingsRelativePath: pathToAppSettings);
+                    services.ConfigureWritable<ElvafenOptions>(section: c.GetSection("Elvafen"), file: pathToAppSettings);
+                    services.ConfigureWritable<ShowcaseOptions>(section: c.GetSection("CloudCredentials"), file: pathToAppSettings);
                 })
                 .ConfigureServices((hostContext, services) =>
                 {
-                    services.AddSingleton<ISingleInstanceStrategy>(new GlobalMutexStrategy(instanceId: MutexName));
+                    services.AddSingleton<ISingleInstanceStrategy>(new GlobalMutexStrategy(mutexName: MutexName));
                     
                     // One shared instance backs both the reader and the writer interfaces, so
                     // commands written by the publishers are the ones CommandWorker reads.
@@ -76,7 +76,7 @@ namespace Elvafen.Integration.Winner.App
                         var logger = sp.GetRequiredService<ILogger<NamedPipeCommandPublisher>>();
                         var writer = sp.GetService<ICommandWriter>();
                         var verifier = sp.GetService<ICommandVerifier>();
-                        return new NamedPipeCommandPublisher(pipeName: PipeName, commandWriter: writer, commandVerifier: verifier, logger: logger);
+                        return new NamedPipeCommandPublisher(pipeName: PipeName, writer: writer, verifier: verifier, logger: logger);
                     });
                     
                     services.AddSingleton<ISystemIOWrapper, SystemIOWrapper>();
@@ -95,6 +95,7 @@ namespace Elvafen.Integration.Winner.App
                     services.AddSingleton<IDesignFileRecordService, DesignFileRecordService>();
 
                     services.AddSingleton<IDesignFileService, DesignFileService>();
+                    services.AddSingleton<ISyncService, Services.SyncService>();
                     services.AddSingleton<IBackupService, Services.BackupService>();
                     services.AddSingleton<IConfigurationService, Services.ConfigurationService>();
                     services.AddSingleton<IDesignSessionService, Services.DesignSessionService>();
@@ -111,6 +112,7 @@ namespace Elvafen.Integration.Winner.App
                     services.AddSingleton<SyncingForm>();
                     services.AddSingleton<SettingsForm>();
                     services.AddSingleton<SessionRecoveryForm>();
+                    services.AddSingleton<ShowcaseConfigurationForm>();
 
                     // Hosted services start in registration order, so cleanup runs before command
                     // handling begins.
