@@ -35,6 +35,9 @@ namespace Elvafen.Integration.Winner
                 // The same pipe instance is reused for each connection, which works only because
                 // ReceiveAsync always disconnects it in its finally block.
                 using (var pipe = new NamedPipeServerStream(_pipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte))
+                // Under Mono WaitForConnectionAsync does not observe the token, so stopping closes the
+                // pipe, which ends the wait.
+                using (ct.Register(pipe.Dispose))
                 {
                     while (!ct.IsCancellationRequested)
                     {

@@ -12,6 +12,7 @@
  *                       saves and reports save-and-close (Save="FALSE" for READ_ONLY);
  *                       with WINNER_STUB_CRASH=1 it reports the process stopped instead of closing
  *   SendCommand 11      activates an open drawing by name: 0 when open, -3 otherwise
+ * CloseWinnerCom ends the pending work, so no events follow it.
  * Bad calls answer WinnerException's codes: -13 before init, -10 for an unreadable command.
  * Event ids match Elvafen.Int.WinnerDesign.ServiceModel.WinnerComLibEventId.
  */
@@ -38,10 +39,12 @@ typedef struct {
     char folder[MAX_TEXT];
     char name[MAX_TEXT];
     int readOnly;
+    int generation;
 } drawing;
 
 static callback_func callback;
 static int initialized;
+static int generation;
 static char open_names[MAX_OPEN][MAX_TEXT];
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 
@@ -169,18 +172,22 @@ static void *work_on_drawing(void *arg)
     snprintf(bck, sizeof bck, "%s/%s.bck", d->folder, d->name);
 
     usleep(delay_ms() * 1000);
-    if (!d->readOnly) {
+    if (d->generation == generation && !d->readOnly) {
         copy_file(drw, bck, "edited in Winner\n");
         drawing_event(EVENT_DRAWING_BACKUP, d, NULL);
     }
-    usleep(delay_ms() * 1000);
-    set_open(d->name, 0);
-    if (env_flag("WINNER_STUB_CRASH")) {
-        notify(EVENT_PROCESS_STOPPED, "");
-    } else {
-        if (!d->readOnly)
-            copy_file(bck, drw, NULL);
-        drawing_event(EVENT_DRAWING_SAVE_CLOSE, d, d->readOnly ? "FALSE" : "TRUE");
+    if (d->generation == generation)
+        usleep(delay_ms() * 1000);
+    /* After CloseWinnerCom Winner is gone: nothing more is reported. */
+    if (d->generation == generation) {
+        set_open(d->name, 0);
+        if (env_flag("WINNER_STUB_CRASH")) {
+            notify(EVENT_PROCESS_STOPPED, "");
+        } else {
+            if (!d->readOnly)
+                copy_file(bck, drw, NULL);
+            drawing_event(EVENT_DRAWING_SAVE_CLOSE, d, d->readOnly ? "FALSE" : "TRUE");
+        }
     }
     free(d);
     return NULL;
@@ -196,6 +203,7 @@ static int drawing_command(const char *xml)
         free(d);
         return -10;
     }
+    d->generation = generation;
     d->readOnly = xml_attr(xml, "OpenMode", mode, sizeof mode) && strcmp(mode, "READ_ONLY") == 0;
     int hasInput = strcmp(command, "OPEN") == 0 && xml_text(xml, "InputDrawing", input);
 
@@ -237,7 +245,11 @@ int InitWinnerCom(const char *clientId, const char *commandLine)
 
 int CloseWinnerCom(void)
 {
+    pthread_mutex_lock(&lock);
     initialized = 0;
+    generation++;
+    memset(open_names, 0, sizeof open_names);
+    pthread_mutex_unlock(&lock);
     return 0;
 }
 

@@ -1,0 +1,107 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using Elvafen.Integration.Winner.App;
+using Elvafen.Integration.Winner.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Xunit;
+
+// The native stand-ins hold process-wide state, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Elvafen.Winner.Tests
+{
+    /// <summary>
+    /// The CRM stand-in from stubs/crm, started once for all tests on a port of its choosing.
+    /// </summary>
+    public sealed class CrmServer : IDisposable
+    {
+        public const string Token = "test-token";
+        private readonly Process _process;
+
+        public CrmServer()
+        {
+            var root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "stubs", "crm", "crm_stub.py")))
+            {
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            }
+
+            _process = Process.Start(new ProcessStartInfo("python3", $"\"{Path.Combine(root, "stubs", "crm", "crm_stub.py")}\" --token {Token}")
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            });
+            Url = _process.StandardOutput.ReadLine().Split(' ')[2];
+        }
+
+        public string Url { get; }
+
+        public void Dispose()
+        {
+            _process.Kill();
+        }
+    }
+
+    [CollectionDefinition("Agent")]
+    public sealed class AgentCollection : ICollectionFixture<CrmServer>
+    {
+    }
+
+    /// <summary>
+    /// A fresh per-user folder: the program's ApplicationData points at a new temporary folder,
+    /// holding an appsettings.json for the given CRM.
+    /// </summary>
+    public sealed class AgentFolder
+    {
+        public AgentFolder(string url = "", string token = "")
+        {
+            var home = Path.Combine(Path.GetTempPath(), "agent-" + Guid.NewGuid().ToString("N"));
+            // Mono reads ApplicationData from XDG_CONFIG_HOME, else $HOME/.config.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, ".config"));
+            Folders = FolderSettings.FromAppData();
+            foreach (var path in new[] { Folders.SessionsPath, Folders.BackupsPath, Folders.PickupPath, Folders.LogsPath })
+            {
+                Directory.CreateDirectory(path);
+            }
+
+            File.WriteAllText(AppSettingsPath, File.ReadAllText(Shipped("appsettings.json"))
+                .Replace("\"URL\": \"\"", $"\"URL\": \"{url}\"").Replace("\"Token\": \"\"", $"\"Token\": \"{token}\""));
+            File.Copy(Shipped("DataAccess", "Database.db"), Path.Combine(Folders.RootPath, "Database.db"));
+        }
+
+        public FolderSettings Folders { get; }
+
+        public string AppSettingsPath => Path.Combine(Folders.RootPath, "appsettings.json");
+
+        public static string Shipped(params string[] parts)
+            => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(parts));
+
+        /// <summary>
+        /// The program's host, as Program builds it, with its workers started.
+        /// </summary>
+        public static async Task<IHost> StartHostAsync()
+        {
+            var host = Startup.CreateHostBuilder(Array.Empty<string>()).Build();
+            await host.StartAsync();
+            return host;
+        }
+    }
+
+    public static class Wait
+    {
+        public static void Until(Func<bool> condition, int seconds = 20)
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (!condition())
+            {
+                Assert.True(DateTime.UtcNow < until, "timed out");
+                System.Windows.Forms.Application.DoEvents();
+                Thread.Sleep(50);
+            }
+        }
+    }
+}
