@@ -20,6 +20,10 @@ namespace Elvafen.Integration.Winner.App
 
         private void SettingsForm_Load(object sender, EventArgs e)
         {
+            // Before the first configuration there is nothing to read, and reading would throw.
+            if (!_configService.HasConfiguration())
+                return;
+
             (string url, string token) = _configService.ReadConfiguration();
             UrlTextBox.Text = url;
             TokenTextBox.Text = token;

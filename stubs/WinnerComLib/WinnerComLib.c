@@ -208,7 +208,9 @@ static int drawing_command(const char *xml)
     int hasInput = strcmp(command, "OPEN") == 0 && xml_text(xml, "InputDrawing", input);
 
     snprintf(path, sizeof path, "%s/%s.drw", d->folder, d->name);
-    if (!copy_file(hasInput ? input : NULL, path, hasInput ? NULL : "new Winner drawing\n") || !set_open(d->name, 1)) {
+    /* Opening the drawing where it lies keeps it as it is. */
+    int written = hasInput && strcmp(input, path) == 0 ? 1 : copy_file(hasInput ? input : NULL, path, hasInput ? NULL : "new Winner drawing\n");
+    if (!written || !set_open(d->name, 1)) {
         free(d);
         return -1;
     }

@@ -57,12 +57,17 @@ namespace Elvafen.Winner.Tests
     /// </summary>
     public sealed class AgentFolder
     {
-        public AgentFolder(string url = "", string token = "")
+        public AgentFolder(string url = "", string token = "", bool prepared = true)
         {
             var home = Path.Combine(Path.GetTempPath(), "agent-" + Guid.NewGuid().ToString("N"));
             // Mono reads ApplicationData from XDG_CONFIG_HOME, else $HOME/.config.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, ".config"));
             Folders = FolderSettings.FromAppData();
+            if (!prepared)
+            {
+                return;
+            }
+
             foreach (var path in new[] { Folders.SessionsPath, Folders.BackupsPath, Folders.PickupPath, Folders.LogsPath })
             {
                 Directory.CreateDirectory(path);
@@ -81,18 +86,17 @@ namespace Elvafen.Winner.Tests
             => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.Combine(parts));
 
         /// <summary>
-        /// The program's host, as Program builds it, with its workers started.
+        /// The program's host, as Program builds it.
         /// </summary>
-        public static async Task<IHost> StartHostAsync()
-        {
-            var host = Startup.CreateHostBuilder(Array.Empty<string>()).Build();
-            await host.StartAsync();
-            return host;
-        }
+        public static IHost BuildHost() => Startup.CreateHostBuilder(Array.Empty<string>()).Build();
     }
 
     public static class Wait
     {
+        /// <summary>
+        /// Polls, handling this thread's window messages meanwhile, so forms made on it can take
+        /// their Invoke calls.
+        /// </summary>
         public static void Until(Func<bool> condition, int seconds = 20)
         {
             var until = DateTime.UtcNow.AddSeconds(seconds);
@@ -103,5 +107,8 @@ namespace Elvafen.Winner.Tests
                 Thread.Sleep(50);
             }
         }
+
+        public static T Control<T>(System.Windows.Forms.Control form, string name) where T : System.Windows.Forms.Control
+            => (T)form.Controls.Find(name, true)[0];
     }
 }

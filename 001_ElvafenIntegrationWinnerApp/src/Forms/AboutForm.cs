@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace Elvafen.Integration.Winner.App.Forms;
@@ -7,8 +8,10 @@ public partial class AboutForm : Form
     public AboutForm()
     {
         InitializeComponent();
-        productLabel.Text = Application.ProductName;
-        versionLabel.Text = $"Version {Application.ProductVersion}";
+        // Read from this assembly, which is the program's whatever process hosts it.
+        var assembly = typeof(AboutForm).Assembly;
+        productLabel.Text = assembly.GetCustomAttribute<AssemblyProductAttribute>()?.Product;
+        versionLabel.Text = $"Version {assembly.GetName().Version}";
     }
 
     private void AboutForm_FormClosing(object sender, FormClosingEventArgs e)
