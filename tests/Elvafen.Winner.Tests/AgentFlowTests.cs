@@ -23,7 +23,7 @@ namespace Elvafen.Winner.Tests
     {
         private readonly AgentFolder _folder;
         private readonly IHost _host;
-        private readonly MainForm _mainForm;
+        private MainForm _mainForm;
         private readonly IWinnerService2 _winner;
         private readonly ConcurrentQueue<string> _events = new();
 
@@ -33,14 +33,21 @@ namespace Elvafen.Winner.Tests
             Environment.SetEnvironmentVariable("WINNER_STUB_CRASH", null);
             _folder = new AgentFolder(crm.Url, CrmServer.Token);
             _host = AgentFolder.BuildHost();
-            _host.StartAsync().GetAwaiter().GetResult();
+            Wait.For(_host.StartAsync());
             _winner = _host.Services.GetRequiredService<IWinnerService2>();
             _winner.DrawingOpened += (s, e) => _events.Enqueue(e.AlreadyOpen ? "AlreadyOpen" : "Opened");
             _winner.DrawingClosed += (s, e) => _events.Enqueue("Closed");
             _winner.SessionCheckpointCreated += (s, e) => _events.Enqueue("Checkpoint");
             _winner.Error += (s, e) => _events.Enqueue(e.Message + (e.Exception is SessionConflictException { Resumable: true } ? " Resumable" : ""));
 
-            // As FormWorker does: the prepared main window, shown, initialises Winner.
+        }
+
+        /// <summary>
+        /// As FormWorker does: the prepared main window, shown, initialises Winner. Made on the
+        /// test's own thread, which then handles its messages.
+        /// </summary>
+        private void ShowMainWindow()
+        {
             _mainForm = _host.Services.GetRequiredService<IFormProvider>().Get<MainForm>(prepared: true);
             _mainForm.Show();
             Wait.Until(() => Heading == "Ready");
@@ -52,14 +59,15 @@ namespace Elvafen.Winner.Tests
 
         private void Command(params string[] args)
         {
-            _host.Services.GetRequiredService<ICommandWriter>().WriteCommandAsync(args, CancellationToken.None).AsTask().GetAwaiter().GetResult();
+            Wait.For(_host.Services.GetRequiredService<ICommandWriter>().WriteCommandAsync(args, CancellationToken.None).AsTask());
         }
 
-        private void WaitForEvent(string name) => Wait.Until(() => _events.Contains(name));
+        private void WaitForEvent(string name) => Wait.Until(() => _events.Contains(name), $"{name} after {string.Join(", ", _events)}");
 
         [Fact]
         public void Commands_open_a_quote_view_it_read_only_and_skip_malformed_ones()
         {
+            ShowMainWindow();
             Command("open", "not-a-design");
             Thread.Sleep(300);
             Command("view", "T1L5Q9", "SIG");
@@ -78,6 +86,7 @@ namespace Elvafen.Winner.Tests
         [Fact]
         public void A_closed_drawing_is_backed_up_and_uploaded_and_an_open_one_is_activated()
         {
+            ShowMainWindow();
             var sent = 0;
             _host.Services.GetRequiredService<SyncingForm>().SendSuccessful += (s, e) => sent++;
 
@@ -101,6 +110,7 @@ namespace Elvafen.Winner.Tests
         [Fact]
         public void A_left_over_session_conflicts_and_is_recovered_from_its_newest_backup()
         {
+            ShowMainWindow();
             var working = Path.Combine(SessionFolder("T1L5Q9"), "Working");
             Directory.CreateDirectory(working);
             File.WriteAllText(Path.Combine(working, "L5.bck"), "work left over");
@@ -110,15 +120,18 @@ namespace Elvafen.Winner.Tests
             var recover = Wait.Control<Button>(_mainForm, "ResumeSession");
             Wait.Until(() => recover.Visible && recover.Enabled);
 
+            Assert.True(Wait.Control<Button>(_mainForm, "ReplaceSession").Visible);
+
             recover.PerformClick();
             WaitForEvent("Opened");
             Assert.StartsWith("work left over", File.ReadAllText(Path.Combine(working, "L5.drw")));
-            Assert.Equal("Ready", Heading);
+            Wait.Until(() => Heading == "Ready" && !recover.Visible, "the conflict choices to clear");
         }
 
         [Fact]
         public void Winner_stopping_shows_the_crashed_status()
         {
+            ShowMainWindow();
             Environment.SetEnvironmentVariable("WINNER_STUB_CRASH", "1");
 
             Command("create", "T1L6");
@@ -132,7 +145,7 @@ namespace Elvafen.Winner.Tests
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("WINNER_STUB_CRASH", null);
-            _host.StopAsync().GetAwaiter().GetResult();
+            Wait.For(_host.StopAsync());
             _host.Dispose();
         }
     }

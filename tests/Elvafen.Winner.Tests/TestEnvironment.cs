@@ -59,6 +59,9 @@ namespace Elvafen.Winner.Tests
     {
         public AgentFolder(string url = "", string token = "", bool prepared = true)
         {
+            // Mono posts every WinForms continuation to the first thread that made a control; the
+            // tests' threads change, so continuations run on the pool and forms take Invoke calls.
+            System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
             var home = Path.Combine(Path.GetTempPath(), "agent-" + Guid.NewGuid().ToString("N"));
             // Mono reads ApplicationData from XDG_CONFIG_HOME, else $HOME/.config.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(home, ".config"));
@@ -97,15 +100,25 @@ namespace Elvafen.Winner.Tests
         /// Polls, handling this thread's window messages meanwhile, so forms made on it can take
         /// their Invoke calls.
         /// </summary>
-        public static void Until(Func<bool> condition, int seconds = 20)
+        public static void Until(Func<bool> condition, string what = "condition")
         {
-            var until = DateTime.UtcNow.AddSeconds(seconds);
+            var until = DateTime.UtcNow.AddSeconds(20);
             while (!condition())
             {
-                Assert.True(DateTime.UtcNow < until, "timed out");
+                Assert.True(DateTime.UtcNow < until, $"timed out waiting for {what}");
                 System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(50);
             }
+        }
+
+        /// <summary>
+        /// Waits for a task while handling window messages, since the task's continuations may be
+        /// posted to this thread.
+        /// </summary>
+        public static void For(Task task)
+        {
+            Until(() => task.IsCompleted, "a task");
+            task.GetAwaiter().GetResult();
         }
 
         public static T Control<T>(System.Windows.Forms.Control form, string name) where T : System.Windows.Forms.Control
