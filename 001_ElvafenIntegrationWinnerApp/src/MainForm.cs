@@ -482,6 +482,14 @@ namespace Elvafen.Integration.Winner.App
 
         private void ShowBalloon(string title, string text, ToolTipIcon icon = ToolTipIcon.Info, int timeout = 10000)
         {
+            // Sync results arrive on worker threads; under Mono the tray balloon only shows from the
+            // UI thread.
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() => ShowBalloon(title, text, icon, timeout)));
+                return;
+            }
+
             NotifyIcon.BalloonTipTitle = title;
             // Null or whitespace text becomes empty. The timeout is in milliseconds, so 10000 is
             // 10 seconds.
