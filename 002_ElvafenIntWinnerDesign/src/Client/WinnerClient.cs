@@ -61,17 +61,7 @@ namespace Elvafen.Int.WinnerDesign.Client
         }
 
         public bool IsWinnerInstalled()
-        {
-            var regKey = Marshal.StringToHGlobalAnsi(WinnerRegKey);
-            try
-            {
-                return _comlib.IsWinnerInstalled(regKey) != 0;
-            }
-            finally
-            {
-                Marshal.FreeHGlobal(regKey);
-            }
-        }
+            => CallWithAnsiStrings(WinnerRegKey, null, (regKey, _) => _comlib.IsWinnerInstalled(regKey)) != 0;
 
         public void BeginInitialize(WinnerInitSettings? settings = null)
         {
