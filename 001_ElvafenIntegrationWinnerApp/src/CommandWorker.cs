@@ -34,8 +34,9 @@ namespace Elvafen.Integration.Winner.App
             {
                 var initTask = _winnerService.InitializedWait;
                 // Waits for the service to finish initialising or for shutdown, whichever comes
-                // first; a faulted init task is not rethrown here because WhenAny never throws.
-                await Task.WhenAny(_winnerService.InitializedWait, stoppingToken.WhenCanceled());
+                // first; awaiting the task that completed rethrows a faulted init, which the catch
+                // below logs.
+                await await Task.WhenAny(_winnerService.InitializedWait, stoppingToken.WhenCanceled());
                 // A cancelled init task or a stop request ends the worker before any command is
                 // read.
                 if (initTask.IsCanceled || stoppingToken.IsCancellationRequested)

@@ -396,7 +396,7 @@ namespace Elvafen.Integration.Winner.App
             {
                 case StatusMessage.WinnerNotInstalled:
                     {
-                        ShowMessage(Strings.WINNER_NOT_INSTALLED, Strings.WINNER_PROCESS_STOPPED_BODY);
+                        ShowMessage(Strings.WINNER_NOT_INSTALLED, Strings.WINNER_NOT_INSTALLED_BODY);
                         break;
                     }
                 case StatusMessage.WinnerCrashed:
@@ -606,23 +606,39 @@ namespace Elvafen.Integration.Winner.App
         private async void ResumeSession_Click(object sender, EventArgs e)
         {
             // Does nothing if no conflict name is cached or it does not parse, so the buttons stay
-            // up. The name is cleared only after the recovery call completes.
-            if (DesignIdentifier.TryParse(sessionName, out var id))
+            // up. The name is cleared only after the recovery call completes; a failed call is
+            // shown as an error, since nothing could await this async void handler.
+            try
             {
-                await _winnerService.RecoverDrawingAsync(id, null);
-                sessionName = null;
+                if (DesignIdentifier.TryParse(sessionName, out var id))
+                {
+                    await _winnerService.RecoverDrawingAsync(id, null);
+                    sessionName = null;
+                }
+            }
+            catch (Exception ex)
+            {
+                OnError(Strings.DRAWING_OPEN_FAILED, ex);
             }
         }
 
         /// <summary>
-        /// Same guard as recover. The cached name is dropped only once the drawing call returns.
+        /// Same guard and error handling as recover. The cached name is dropped only once the
+        /// drawing call returns.
         /// </summary>
         private async void ReplaceSession_Click(object sender, EventArgs e)
         {
-            if (DesignIdentifier.TryParse(sessionName, out var id))
+            try
             {
-                await _winnerService.CreateOrOpenDrawingAsync(id, false, true);
-                sessionName = null;
+                if (DesignIdentifier.TryParse(sessionName, out var id))
+                {
+                    await _winnerService.CreateOrOpenDrawingAsync(id, false, true);
+                    sessionName = null;
+                }
+            }
+            catch (Exception ex)
+            {
+                OnError(Strings.DRAWING_OPEN_FAILED, ex);
             }
         }
     }

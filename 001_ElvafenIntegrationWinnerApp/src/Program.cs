@@ -18,10 +18,11 @@ namespace Elvafen.Integration.Winner.App
                 .Build();
 
         /// <summary>
-        /// Windows Forms needs the entry thread to be STA.
+        /// Windows Forms needs the entry thread to be STA. Main stays synchronous, since the
+        /// attribute does not carry over to the entry point made for an async Main.
         /// </summary>
         [STAThread]
-        private static async Task Main(string[] args)
+        private static void Main(string[] args)
         {
             using var host = BuildHost(args);
             _logger = host.Services.GetRequiredService<ILogger<Type>>();
@@ -41,7 +42,7 @@ namespace Elvafen.Integration.Winner.App
 
             _logger.LogInformation("begin runformasync.");
 
-            await RunFormAsync(host);
+            RunFormAsync(host).GetAwaiter().GetResult();
         }
         
         private static void ForwardCommand(string[] args, IServiceProvider services)
@@ -52,8 +53,9 @@ namespace Elvafen.Integration.Winner.App
         private static async Task RunFormAsync(IHost host)
         {
             // Hosted services, including the command and cleanup workers, start before the form so
-            // commands can arrive while the UI runs.
-            await host.StartAsync();
+            // commands can arrive while the UI runs. The start is waited for on this thread, so the
+            // form below runs on the STA entry thread.
+            host.StartAsync().GetAwaiter().GetResult();
 
             _logger.LogInformation("program started.");
 

@@ -33,6 +33,7 @@ namespace Elvafen.Integration.Winner.App
                 this.cloudAccountEmailValLabel.Visible = false;
                 this.cloudAccountPasswordValLabel.Visible = false;
                 this.authValLabel.Visible = false;
+                this.errorLabel.Visible = false;
                 this.authenticatingLabel.Visible = true;
 
                 // Neither value is trimmed, so surrounding spaces fail the e-mail check, while a

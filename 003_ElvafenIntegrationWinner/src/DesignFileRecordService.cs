@@ -154,7 +154,7 @@ namespace Elvafen.Integration.Winner
                 await connection.OpenAsync();
                 // Each call opens its own connection to the same file, with no shared transaction,
                 // so a lookup followed by an insert is not atomic.
-                SQLiteCommand command = new SQLiteCommand(queryString, connection);
+                using SQLiteCommand command = new SQLiteCommand(queryString, connection);
                 using (var dataReader = await command.ExecuteReaderAsync())
                 {
                     // Read is synchronous even though the reader was opened asynchronously.
@@ -202,7 +202,7 @@ VALUES(@filename,@lastModifiedDateTime,@syncedDateTime,@leadId,@quoteTypeId,@par
             using (var connection = new SQLiteConnection(_connectionString, true))
             {
                 await connection.OpenAsync();
-                SQLiteCommand command = new SQLiteCommand(queryString, connection);
+                using SQLiteCommand command = new SQLiteCommand(queryString, connection);
                 command.Parameters.AddWithValue("@filename", designFileRecord.Filename);
                 command.Parameters.AddWithValue("@lastModifiedDateTime", designFileRecord.LastModifiedDateTime);
                 // Null nullable values are sent as DBNull so the column stores NULL. The reader
@@ -252,7 +252,7 @@ WHERE Filename = @filename;
             using (var connection = new SQLiteConnection(_connectionString, true))
             {
                 await connection.OpenAsync();
-                SQLiteCommand command = new SQLiteCommand(queryString, connection);
+                using SQLiteCommand command = new SQLiteCommand(queryString, connection);
                 command.Parameters.AddWithValue("@filename", designFileRecord.Filename);
                 // LastModifiedDateTime is written back as it is on the record. Nothing in this
                 // method refreshes it, so it keeps its creation time unless a caller changes it.

@@ -47,7 +47,7 @@ namespace Elvafen.Integration.Winner
                 string zipFilePath = Path.Combine(destinationFolder, $"{identifier}_{existingZipFilesForId:000}.zip");
                 _logger.LogInformation($"new zipfilepath: {zipFilePath}.");
 
-                string[] filesToAdd = _io.DirectoryGetFiles(sourceFolder, fileIdentifier+"*.*", SearchOption.TopDirectoryOnly);
+                string[] filesToAdd = _io.DirectoryGetFiles(sourceFolder, fileIdentifier+".*", SearchOption.TopDirectoryOnly);
                 _logger.LogInformation($"{filesToAdd.Length} files found in {sourceFolder} to add to zip archive.");
 
                 using(ZipArchive archive = _io.ZipFileOpen(zipFilePath, ZipArchiveMode.Create))

@@ -33,8 +33,9 @@ namespace Elvafen.Integration.Winner
                 _logger.LogInformation("executeasync - pipename: " + _pipeName + ".");
 
                 // The same pipe instance is reused for each connection, which works only because
-                // ReceiveAsync always disconnects it in its finally block.
-                using (var pipe = new NamedPipeServerStream(_pipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte))
+                // ReceiveAsync always disconnects it in its finally block. The pipe is asynchronous so
+                // that the wait for a connection observes the token.
+                using (var pipe = new NamedPipeServerStream(_pipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))
                 // Under Mono WaitForConnectionAsync does not observe the token, so stopping closes the
                 // pipe, which ends the wait.
                 using (ct.Register(pipe.Dispose))

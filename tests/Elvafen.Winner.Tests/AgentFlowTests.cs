@@ -38,7 +38,8 @@ namespace Elvafen.Winner.Tests
             _winner.DrawingOpened += (s, e) => _events.Enqueue(e.AlreadyOpen ? "AlreadyOpen" : "Opened");
             _winner.DrawingClosed += (s, e) => _events.Enqueue("Closed");
             _winner.SessionCheckpointCreated += (s, e) => _events.Enqueue("Checkpoint");
-            _winner.Error += (s, e) => _events.Enqueue(e.Message + (e.Exception is SessionConflictException { Resumable: true } ? " Resumable" : ""));
+            _winner.Error += (s, e) => _events.Enqueue(e.Message + (e.Exception is SessionConflictException { Resumable: true } ? " Resumable" : "")
+                + (e.Exception is ElvafenWinnerAgentException ? " from the CRM" : ""));
 
         }
 
@@ -70,6 +71,11 @@ namespace Elvafen.Winner.Tests
             ShowMainWindow();
             Command("open", "not-a-design");
             Thread.Sleep(300);
+            // A lead the CRM does not know: the failures carry their cause.
+            Command("create", "T1L77");
+            WaitForEvent("DRAWING_CREATE_FAILED from the CRM");
+            Command("open", "T1L77Q9");
+            WaitForEvent("DRAWING_OPEN_FAILED from the CRM");
             Command("view", "T1L5Q9", "SIG");
 
             WaitForEvent("Opened");
@@ -105,6 +111,18 @@ namespace Elvafen.Winner.Tests
             var record = Assert.Single(_host.Services.GetRequiredService<IDesignFileRecordService>().GetDesignFileRecordsFromLocalDb().Result);
             Assert.Equal((DesignFileRecordStatus.Synced, 6), (record.Status, record.LeadId));
             Assert.NotNull(record.QuoteId);
+        }
+
+        [Fact]
+        public void A_customer_reference_with_a_slash_still_names_a_backup_in_the_backups_folder()
+        {
+            ShowMainWindow();
+
+            Command("create", "T1L6RSmith%2FJones");
+            WaitForEvent("Closed");
+
+            Assert.True(File.Exists(Path.Combine(_folder.Folders.BackupsPath, "Smith-Jones_T1L6.bck")));
+            Wait.Until(() => !Directory.Exists(SessionFolder("T1L6")), "the session to end");
         }
 
         [Fact]

@@ -112,12 +112,19 @@ namespace Elvafen.Winner.Tests
         public void Recovery_status_and_about_windows_list_what_is_on_disk()
         {
             var folder = new AgentFolder();
-            var working = Path.Combine(folder.Folders.SessionsPath, "T1L5Q9", "Working");
-            Directory.CreateDirectory(working);
-            File.WriteAllText(Path.Combine(working, "L5.bck"), "left over");
             File.WriteAllText(Path.Combine(folder.Folders.BackupsPath, "Smith_T1L5Q9.bck"), "backup");
             using var host = AgentFolder.BuildHost();
             host.Services.GetRequiredService<IDesignFileRecordService>().TryGetOrCreateDesignFileRecord("T1L5Q9-1.zip", 1, 5, 9).Wait();
+            var sessionsForm = host.Services.GetRequiredService<SessionRecoveryForm>();
+            var noSessionsLabel = Wait.Control<Label>(sessionsForm, "zeroSessionsAvailableLabel");
+            sessionsForm.Show();
+            Assert.True(noSessionsLabel.Visible);
+            sessionsForm.Hide();
+            // A session folder left with no Working folder is listed, but not as resumable.
+            Directory.CreateDirectory(Path.Combine(folder.Folders.SessionsPath, "T1L7"));
+            var working = Path.Combine(folder.Folders.SessionsPath, "T1L5Q9", "Working");
+            Directory.CreateDirectory(working);
+            File.WriteAllText(Path.Combine(working, "L5.bck"), "left over");
 
             DataGridView ShownGrid(Form form, string grid)
             {
@@ -127,9 +134,15 @@ namespace Elvafen.Winner.Tests
                 return view;
             }
 
-            var sessions = ShownGrid(host.Services.GetRequiredService<SessionRecoveryForm>(), "sessionsToResumeDataGrid");
-            Assert.Equal(new object[] { "T1L5Q9", 5, 9 }, sessions.Rows[0].Cells.Cast<DataGridViewCell>().Take(3).Select(c => c.Value));
-            Assert.Equal("Resume", sessions.Rows[0].Cells[4].Value);
+            var sessions = ShownGrid(sessionsForm, "sessionsToResumeDataGrid");
+            Assert.False(noSessionsLabel.Visible);
+            DataGridViewRow Row(string name) => sessions.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Tag == name);
+            Assert.Equal(new object[] { "T1L5Q9", 5, 9 }, Row("T1L5Q9").Cells.Cast<DataGridViewCell>().Take(3).Select(c => c.Value));
+            Assert.Equal(("Resume", ""), (Row("T1L5Q9").Cells[4].Value, Row("T1L7").Cells[4].Value));
+            // Resume before Winner is initialised fails: the user is told and may try again.
+            typeof(SessionRecoveryForm).GetMethod("sessionsToResumeDataGrid_CellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(sessionsForm, new object[] { sessions, new DataGridViewCellEventArgs(4, Row("T1L5Q9").Index) });
+            Wait.Until(() => Wait.Control<Label>(sessionsForm, "unableToRetrieveSessionsLabel").Visible && sessions.Enabled, "the resume failure to show");
             var backups = ShownGrid(host.Services.GetRequiredService<BackupRecoveryForm>(), "backupsDataGrid");
             Assert.Equal(("Smith_T1L5Q9.bck", "Recover"), (backups.Rows[0].Cells[0].Value, backups.Rows[0].Cells[2].Value));
             var records = ShownGrid(host.Services.GetRequiredService<SyncingForm>(), "designFilesDataGrid");

@@ -69,7 +69,8 @@ public partial class SessionRecoveryForm : Form
             return;
         }
 
-        sessionsToResumeDataGrid.Rows.Clear();
+        // Clears the rows and the labels of an earlier showing before the sessions are read again.
+        ResetDataGrid();
 
 
         var orphanedSessions = GetOrphanedSessions();
@@ -127,6 +128,8 @@ public partial class SessionRecoveryForm : Form
         }
 
         HideLabel(unableToRetrieveSessionsLabel);
+        HideLabel(zeroSessionsAvailableLabel);
+        HideLabel(designAlreadyOpenLabel);
 
         sessionsToResumeDataGrid.Rows.Clear();
     }
@@ -237,6 +240,11 @@ public partial class SessionRecoveryForm : Form
         catch (Exception e)
         {
             _logger.LogError(e, "Error resuming session");
+            // The user is told, above any other label, and the grid is enabled again so that
+            // another try can be made.
+            Show(ResumableSessionMessage.UnableToRetrieveSessions);
+            unableToRetrieveSessionsLabel.BringToFront();
+            sessionsToResumeDataGrid.Enabled = true;
         }
     }
 }

@@ -157,10 +157,12 @@ namespace Elvafen.Int.WinnerDesign.Client
 
         public void Dispose()
         {
-            // Close is only called after a successful init; its return value is ignored.
+            // Close is only called after a successful init, and only once; its return value is
+            // ignored.
             if (IsInitialized)
             {
                 CallCloseShowcaseCom();
+                IsInitialized = false;
             }
         }
     }

@@ -146,16 +146,21 @@ namespace Elvafen.Integration.Winner.Services
             }
 
             var session = ConstructSession(identifier, options);
-            ThrowIfActiveConflict(session);
-            PrepareSessionFolderOrThrowIfStorageConflict(session, options);
-
-            CopyDesign(inputFilePath, session);
-
-            // Only the temporary copy is deleted; a caller-supplied file outside these modes is
-            // left untouched.
-            if (inputFilePath != filePath)
+            try
             {
-                _io.FileDelete(inputFilePath);
+                ThrowIfActiveConflict(session);
+                PrepareSessionFolderOrThrowIfStorageConflict(session, options);
+
+                CopyDesign(inputFilePath, session);
+            }
+            finally
+            {
+                // Only the temporary copy is deleted, whether or not the session could be
+                // prepared; a caller-supplied file outside these modes is left untouched.
+                if (inputFilePath != filePath)
+                {
+                    _io.FileDelete(inputFilePath);
+                }
             }
 
             _sessions.Add(session.DrawingName, session);
@@ -345,7 +350,7 @@ namespace Elvafen.Integration.Winner.Services
         {
             // Callers must ensure QuoteId has a value; BeginSessionAsync checks it first.
             var quoteId = session.Identifier.QuoteId.Value;
-            var stream = await _designFileService.RetrieveDesignFileAsync(quoteId);
+            using var stream = await _designFileService.RetrieveDesignFileAsync(quoteId);
             if (stream == null)
             {
                 throw new ElvafenWinnerAgentException(ElvafenWinnerAgentError.CouldNotWriteDesign);
@@ -394,7 +399,9 @@ namespace Elvafen.Integration.Winner.Services
 
         private bool TryFindResumableDrawing(string sessionFolder, out string drawingPath)
         {
-            var sessionFiles = _io.DirectoryInfoGetFiles(Path.Combine(sessionFolder, WorkingFolderName), "*.bck", SearchOption.TopDirectoryOnly);
+            IEnumerable<FileInfo> sessionFiles = _io.DirectoryExists(Path.Combine(sessionFolder, WorkingFolderName))
+                ? _io.DirectoryInfoGetFiles(Path.Combine(sessionFolder, WorkingFolderName), "*.bck", SearchOption.TopDirectoryOnly)
+                : Enumerable.Empty<FileInfo>();
 
             IEnumerable<FileInfo> checkpointFiles = _io.DirectoryExists(Path.Combine(sessionFolder, CheckpointFolderName))
                 ? _io.DirectoryInfoGetFiles(Path.Combine(sessionFolder, CheckpointFolderName), @"*.zip", SearchOption.TopDirectoryOnly)

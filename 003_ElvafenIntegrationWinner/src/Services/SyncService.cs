@@ -33,8 +33,8 @@ namespace Elvafen.Integration.Winner.Services
         
         /// <summary>
         /// Marks every unsynced record Queued, then stores each one that is still Queued. Every
-        /// exception is logged and swallowed, so callers only learn of failures through the Error
-        /// event.
+        /// exception is logged and raised as SYNC_FAILED, so callers only learn of failures through
+        /// the Error event.
         /// </summary>
         public async Task TrySyncingDesignsWithElvafenAsync()
         {
@@ -106,6 +106,7 @@ namespace Elvafen.Integration.Winner.Services
             catch (Exception e)
             {
                 _logger.LogError(e.ToString());
+                Error?.Invoke(this, new ErrorEventArgs("SYNC_FAILED", e));
             }
         }
         

@@ -500,12 +500,12 @@ namespace Elvafen.Integration.Winner.Services
 
         private void OnDrawingCreateFailed(Exception ex)
         {
-            Error?.Invoke(this, new ErrorEventArgs("DRAWING_CREATE_FAILED", null));
+            Error?.Invoke(this, new ErrorEventArgs("DRAWING_CREATE_FAILED", ex));
         }
 
         private void OnDrawingOpenFailed(Exception ex)
         {
-            Error?.Invoke(this, new ErrorEventArgs("DRAWING_OPEN_FAILED", null));
+            Error?.Invoke(this, new ErrorEventArgs("DRAWING_OPEN_FAILED", ex));
         }
 
         private void OnBackupFailed(Exception ex)
