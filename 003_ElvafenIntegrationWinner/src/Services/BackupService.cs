@@ -104,10 +104,9 @@ namespace Elvafen.Integration.Winner.Services
                 return $"{identifier}.bck";
             }
             // An underscore inside the reference is harmless, since TryGetIdentifier splits only
-            // on the last one. Each invalid file-name character, such as a path separator, becomes
-            // "-" so that the backup stays a file in the backups folder.
-            var reference = Path.GetInvalidFileNameChars().Aggregate(identifier.CustomerReference.Normalize(System.Text.NormalizationForm.FormD), (current, invalidChar) => current.Replace(invalidChar, '-'));
-            return $"{reference}_{identifier}.bck";
+            // on the last one. Invalid file-name characters, such as a path separator, become "-"
+            // as in drawing names, so that the backup stays a file in the backups folder.
+            return $"{DesignSessionService.MakeSafeString(identifier.CustomerReference.Normalize(System.Text.NormalizationForm.FormD))}_{identifier}.bck";
         }
     }
 }

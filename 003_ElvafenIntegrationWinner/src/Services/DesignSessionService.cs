@@ -300,7 +300,7 @@ namespace Elvafen.Integration.Winner.Services
         /// Replaces each invalid file-name character with "-". Distinct references can therefore
         /// collide, such as "A/B" and "A:B".
         /// </summary>
-        private static string MakeSafeString(string input)
+        internal static string MakeSafeString(string input)
         {
             return Path.GetInvalidFileNameChars().Aggregate(input, (current, invalidChar) => current.Replace(invalidChar.ToString(), @"-"));
         }
