@@ -16,7 +16,7 @@ namespace Elvafen.Integration.Winner
         /// <summary>
         /// The expected URI scheme
         /// </summary>
-        private const string Scheme = ("elvafen");
+        private const string Scheme = "elvafen";
 
         /// <summary>
         /// The logger for publishing

@@ -146,7 +146,6 @@ namespace Elvafen.Integration.Winner
 
         public async Task<Stream> RetrieveDesignFileAsync(int quoteId)
         {
-            Exception exception = null;
             Stream stream = null;
 
             int maxAttempts = 3;
@@ -170,12 +169,10 @@ namespace Elvafen.Integration.Winner
                 }
                 catch (Exception ex)
                 {
-                    exception = ex;
                     _logger.LogError(ex.ToString());
                     await Task.Delay(2500);
                 }
 
-                exception = null;
                 attempt++;
             }
 
@@ -329,7 +326,7 @@ namespace Elvafen.Integration.Winner
                 var originalFilename = groups[1].Value;
                 var quoteTypeId = int.Parse(groups[2].Value);
                 var leadId = int.Parse(groups[3].Value);
-                int? quoteId = int.TryParse(groups[4].Value, out var qId) ? qId : (int?)null;
+                int? quoteId = int.TryParse(groups[4].Value, out var qId) ? qId : null;
 
                 return (quoteTypeId, leadId, quoteId, originalFilename);
             }

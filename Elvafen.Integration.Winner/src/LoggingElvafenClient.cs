@@ -59,7 +59,7 @@ namespace Elvafen.Integration.Winner
             {
                 // Only the token length is logged, so the token text itself never reaches the log;
                 // a null token logs as empty.
-                _logger.LogDebug($"{nameof(ValidateWinnerDesignConfigurationAsync)} elvafenURL={{0}}, token=({{1}})", elvafenURL, (token?.Length));
+                _logger.LogDebug($"{nameof(ValidateWinnerDesignConfigurationAsync)} elvafenURL={{0}}, token=({{1}})", elvafenURL, token?.Length);
             }
             bool result;
             try

@@ -118,7 +118,7 @@ namespace Elvafen.Winner.Tests
         [Fact]
         public void The_Showcase_account_is_sent_to_the_CRM_and_kept_in_the_settings()
         {
-            var folder = new AgentFolder(_crm.Url, CrmServer.Token);
+            new AgentFolder(_crm.Url, CrmServer.Token);
             using var host = AgentFolder.BuildHost();
             var client = Get<IElvafenClient>(host);
 

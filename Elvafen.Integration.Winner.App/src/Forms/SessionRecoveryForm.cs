@@ -103,7 +103,7 @@ public partial class SessionRecoveryForm : Form
 
             foreach (var session in orphanedSessions)
             {
-                var success = DesignIdentifier.TryParse(session.SessionName, out var identifier);
+                DesignIdentifier.TryParse(session.SessionName, out var identifier);
                 // The lead and quote cells are left empty when identifier is null. Only resumable
                 // sessions get the "Resume" text that the click handler acts on.
                 var rowIndex = sessionsToResumeDataGrid.Rows.Add(session.SessionName, identifier?.LeadId, identifier?.QuoteId,

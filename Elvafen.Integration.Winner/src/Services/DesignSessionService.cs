@@ -342,7 +342,7 @@ namespace Elvafen.Integration.Winner.Services
             // absence.
             if (session is {ReadOnly: false})
             {
-                _io.DirectoryCreateDirectory((session.CheckpointFolder));
+                _io.DirectoryCreateDirectory(session.CheckpointFolder);
             }
         }
 

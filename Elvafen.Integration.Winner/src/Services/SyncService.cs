@@ -47,7 +47,7 @@ namespace Elvafen.Integration.Winner.Services
 
                 _logger.LogInformation($"{notSyncedDesigns.Count()} designs found without a status of Synced");
 
-                if(!(notSyncedDesigns.Any()))
+                if(!notSyncedDesigns.Any())
                     return;
 
                 foreach (var design in notSyncedDesigns)
