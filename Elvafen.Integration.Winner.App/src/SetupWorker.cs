@@ -27,7 +27,7 @@ namespace Elvafen.Integration.Winner.App
         public bool TryPrepareFileSystem()
         {
             // Blank paths are skipped, so an unset export folder does not cause an error.
-            void CD(string path)
+            void CreateDirectoryIfNotExists(string path)
             {
                 if (!string.IsNullOrWhiteSpace(path) && !Directory.Exists(path)) Directory.CreateDirectory(path);
             }
@@ -38,12 +38,12 @@ namespace Elvafen.Integration.Winner.App
                 // below.
                 var winnerOptions = _winnerOptions.Value;
 
-                CD(_folderSettings.RootPath);
-                CD(_folderSettings.SessionsPath);
-                CD(_folderSettings.BackupsPath);
-                CD(_folderSettings.PickupPath);
-                CD(_folderSettings.ErrorPath);
-                CD(winnerOptions.ShowcaseExportFolder);
+                CreateDirectoryIfNotExists(_folderSettings.RootPath);
+                CreateDirectoryIfNotExists(_folderSettings.SessionsPath);
+                CreateDirectoryIfNotExists(_folderSettings.BackupsPath);
+                CreateDirectoryIfNotExists(_folderSettings.PickupPath);
+                CreateDirectoryIfNotExists(_folderSettings.ErrorPath);
+                CreateDirectoryIfNotExists(winnerOptions.ShowcaseExportFolder);
 
                 var appSettingsPathTo = Path.Combine(_folderSettings.RootPath, "appsettings.json");
 

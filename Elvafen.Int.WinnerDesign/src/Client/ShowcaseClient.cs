@@ -58,14 +58,14 @@ namespace Elvafen.Int.WinnerDesign.Client
         {
             // The password is sent as Base64 of its UTF-8 bytes, e.g. "abc" becomes "YWJj"; this
             // is encoding, not encryption.
-            var alternativeSecret = Convert.ToBase64String(Encoding.UTF8.GetBytes(password));
+            var encodedPassword = Convert.ToBase64String(Encoding.UTF8.GetBytes(password));
 
             var settings = new ShowcaseComLibInitData
             {
                     Account = new ShowcaseComLibInitDataAccountNode
                     {
                             CloudAccount = email,
-                            CloudPassword = alternativeSecret,
+                            CloudPassword = encodedPassword,
                             LoginName = email,
                             ComputerName = Environment.MachineName,
                             LanguageId = "EN",
