@@ -41,14 +41,14 @@ namespace Elvafen.Integration.Winner.App
                         .AddLogging(logging => { logging.AddLog4Net("log4net.config", true); })
                         .AddSingleton(folderSettings)
                         .AddOptions<WinnerOptions>()
-                        .Bind(c.GetSection("Winner"))
+                        .Bind(c.GetSection(WinnerOptions.SectionKey))
                         .ValidateDataAnnotations()
                         .Validate(WinnerOptions.Validate);
 
                     // Writable options save changes back into the per-user appsettings.json rather
                     // than the one in the install folder.
-                    services.ConfigureWritable<ElvafenOptions>(section: c.GetSection("Elvafen"), file: pathToAppSettings);
-                    services.ConfigureWritable<ShowcaseOptions>(section: c.GetSection("CloudCredentials"), file: pathToAppSettings);
+                    services.ConfigureWritable<ElvafenOptions>(section: c.GetSection(ElvafenOptions.SectionKey), file: pathToAppSettings);
+                    services.ConfigureWritable<ShowcaseOptions>(section: c.GetSection(ShowcaseOptions.SectionKey), file: pathToAppSettings);
                 })
                 .ConfigureServices((hostContext, services) =>
                 {
